@@ -1,0 +1,6 @@
+public enum RotationFallbackType
+{
+	RotationQuaternion,
+	OrientationAndAcceleration,
+	MagneticField
+}
