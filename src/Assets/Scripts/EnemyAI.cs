@@ -108,7 +108,7 @@ public class EnemyAI : MonoBehaviour {
 
 		if(!dead)
 		{
-			if(state!=State.hightPowerCollision || state!=State.lowPowerCollision)
+			if(state!=State.hightPowerCollision && state!=State.lowPowerCollision)
 			{
 				float dist = Vector3.Distance(transform.position, target.position);
 				if(dist<=radiusDetect)
