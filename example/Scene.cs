@@ -158,9 +158,9 @@ public class Scene
 			SensorHelper.deviceRotation = Quaternion.Euler(f[0], f[1], f[2]);
 		if (a[0] == "tilt")
 			Input.acceleration = new Vector3(f[0], f[1], f[2]);
-		EnemyAI zombie = Zombies().Where(z => z.state != EnemyAI.State.hightPowerCollision)
+		EnemyAI zombie = a[0] != "hit" ? null : Zombies().Where(z => z.state != EnemyAI.State.hightPowerCollision)
 			.OrderBy(z => Vector3.Distance(z.transform.position, player.transform.position)).FirstOrDefault();
-		if (a[0] == "hit" && zombie)
+		if (zombie)
 			zombie.GetComponentsInChildren<CollisionDelegater>()[0].gameObject.SendMessage("OnCollisionEnter", new Collision { gameObject = player });
 		Engine.Step(1 / 30f);
 	}

@@ -69,7 +69,7 @@ public class JobTests
 		s.main.joystick[1].onEnd += () => ended = true;
 		Play("drag gas 30 200", "drag steer 100 0", "wait 1");
 		Assert.Equal("0.989 1", CrossPlatformInputManager.GetAxis("Vertical").ToString("F3") + " " + CrossPlatformInputManager.GetAxis("Horizontal"));
-		Assert.True(s.main.car.CurrentSpeed > 10 && s.main.car.transform.eulerAngles.y > 10);
+		Assert.True(s.main.car.CurrentSpeed > 10 && s.main.car.transform.eulerAngles.y > 10 && ((RectTransform)s.ui["gas"].transform).anchoredPosition.x == 0);
 		Assert.Equal(s.main.car.CurrentSpeed, float.Parse(s.main.txtSpeed.text), 0.5f);
 		Play("release gas", "wait 2");
 		Assert.True(ended && CrossPlatformInputManager.GetAxis("Vertical") < 0.001f);
