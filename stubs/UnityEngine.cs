@@ -192,7 +192,7 @@ namespace UnityEngine
 					if (go.transform.parent == null)
 						Awaken(go);
 			}
-			MonoBehaviour[] behaviours = objects.ToArray().SelectMany(go => go.components.OfType<MonoBehaviour>().ToArray()).ToArray();
+			MonoBehaviour[] behaviours = objects.SelectMany(go => go.components.OfType<MonoBehaviour>()).ToArray();
 			foreach (MonoBehaviour b in behaviours)
 				if (b.Runs && !b.started)
 				{
