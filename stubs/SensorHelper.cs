@@ -5,7 +5,6 @@ public static class SensorHelper
 {
 	private static bool active;
 
-	// Set by the host: the device's orientation.
 	public static Quaternion deviceRotation = Quaternion.identity;
 
 	public static Quaternion rotation

@@ -166,7 +166,6 @@ namespace UnityEngine
 		static int frame;
 		class Timer { public MonoBehaviour owner; public string routine; public int frame; public float time; public bool endOfFrame; public Action action; }
 
-		// Empties the scene, for a new one.
 		public static void Reset()
 		{
 			objects.Clear();

@@ -27,7 +27,6 @@ namespace UnityEngine
 		public static bool GetKeyDown(KeyCode key) { return keyDown == key; }
 	}
 
-	// Kept in the file that ZOMBIE_HUNT_PREFS names, else in ~/.zombie-hunt-prefs.
 	public static class PlayerPrefs
 	{
 		static string FilePath { get { return Environment.GetEnvironmentVariable("ZOMBIE_HUNT_PREFS") ?? Path.Combine(Environment.GetEnvironmentVariable("HOME"), ".zombie-hunt-prefs"); } }

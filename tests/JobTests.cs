@@ -65,14 +65,16 @@ public class JobTests
 	public void JoysticksDriveTheCar()
 	{
 		Hunt();
-		bool ended = false;
-		s.main.joystick[1].onEnd += () => ended = true;
+		int ended = 0;
+		foreach (UIJoyPad pad in s.main.joystick)
+			pad.onEnd += () => ended++;
+		s.main.joystick[0].smoothback = false;
 		Play("drag gas 30 200", "drag steer 100 0", "wait 1");
 		Assert.Equal("0.989 1", CrossPlatformInputManager.GetAxis("Vertical").ToString("F3") + " " + CrossPlatformInputManager.GetAxis("Horizontal"));
 		Assert.True(s.main.car.CurrentSpeed > 10 && s.main.car.transform.eulerAngles.y > 10 && ((RectTransform)s.ui["gas"].transform).anchoredPosition.x == 0);
 		Assert.Equal(s.main.car.CurrentSpeed, float.Parse(s.main.txtSpeed.text), 0.5f);
-		Play("release gas", "wait 2");
-		Assert.True(ended && CrossPlatformInputManager.GetAxis("Vertical") < 0.001f);
+		Play("release gas", "release steer", "wait 2");
+		Assert.True(ended == 2 && CrossPlatformInputManager.GetAxis("Vertical") < 0.001f && CrossPlatformInputManager.GetAxis("Horizontal") == 0);
 	}
 
 	[Fact]
@@ -127,6 +129,8 @@ public class JobTests
 	[Fact]
 	public void BackKeyDependsOnTheScreen()
 	{
+		Play("tap start", "key escape", "wait 2");
+		Assert.Equal(0, Screen());
 		Hunt();
 		Play("key escape", "tap exitgame");
 		Assert.Equal(3, Screen());

@@ -306,6 +306,7 @@ public class MainController : MonoBehaviour {
 			lstEnemy.Clear();
 			
 			StopCoroutine("Generator");
+			StopCoroutine("LoadingScene");
 			
 			GameObject[] ens = GameObject.FindGameObjectsWithTag("enemy");
 			

@@ -73,9 +73,15 @@ public class UIJoyPad : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, I
             else
             {
                 rect.anchoredPosition = Vector2.zero;
+
+                if (onMovie != null)
+                {
+                    onMovie(Vector2.zero);
+                }
             }
         }
-        else
+
+        if (!autoback || !smoothback)
         {
             if (onEnd != null)
             {
