@@ -33,9 +33,7 @@ public class AdMobeController : MonoBehaviour
 	
 	private void RequestBanner()
 	{
-		string ID = idBaner;
-		
-		bannerView = new BannerView(ID, AdSize.SmartBanner, AdPosition.Top);
+		bannerView = new BannerView(idBaner, AdSize.SmartBanner, AdPosition.Top);
 		AdRequest request = new AdRequest.Builder().Build();
 		bannerView.AdFailedToLoad += HandleAdFailedToLoad;
 		bannerView.LoadAd (request);
@@ -43,9 +41,7 @@ public class AdMobeController : MonoBehaviour
 	
 	private void InitInterstitial()
 	{
-		string ID = idInterstitial;
-		
-		interstitial = new InterstitialAd(ID);
+		interstitial = new InterstitialAd(idInterstitial);
 		interstitial.AdLoaded += HandleInterstitialAdLoaded;
 		
 		LoadInterstitial();

@@ -179,8 +179,7 @@ public class EnemyAI : MonoBehaviour {
 	float SignedAngle(Vector3 a, Vector3 b){
 		float angle = Vector3.Angle(a,b);
 		float sign = Mathf.Sign(Vector3.Cross( a,b).y);
-		float signed_angle = angle * sign;
-		return signed_angle;
+		return angle * sign;
 	}
 	
 	void PointToTarget ()

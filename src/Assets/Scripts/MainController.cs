@@ -195,7 +195,7 @@ public class MainController : MonoBehaviour {
 				CreateNewEnemy ();
 			}
 
-			float t = 8f * ((float)lstEnemy.Count / (float)maxEnemys);
+			float t = 8f * ((float)lstEnemy.Count / maxEnemys);
 
 			print (t);
 
@@ -206,8 +206,7 @@ public class MainController : MonoBehaviour {
 
 	void CreateNewEnemy()
 	{
-		EnemyAI enemy = null;
-		enemy = Instantiate<EnemyAI> (prefEnemy [Random.Range(0, prefEnemy.Length)]);
+		EnemyAI enemy = Instantiate<EnemyAI> (prefEnemy [Random.Range(0, prefEnemy.Length)]);
 
 		enemy.target = goModel;
 
