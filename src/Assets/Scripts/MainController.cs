@@ -131,10 +131,10 @@ public class MainController : MonoBehaviour {
 		if(number == 3)
 		{
 			game = false;
-			int _record = Mathf.Max(score, PlayerPrefs.GetInt("record", 0));
-			txtRecordOut.text = string.Empty + _record;
+			int record = Mathf.Max(score, PlayerPrefs.GetInt("record", 0));
+			txtRecordOut.text = string.Empty + record;
 			txtScoreOut.text = string.Empty + score;
-			PlayerPrefs.SetInt("record", _record);
+			PlayerPrefs.SetInt("record", record);
 		}
 	}
 

@@ -12,7 +12,7 @@ public class RotationAcceleration : MonoBehaviour
 
 	public bool tremor;
 
-	private Vector2 tmp;
+	private Vector2 velocity;
 	private Vector2 cur;
 
 	private float cameraMovementSpeed = 0.4f;
@@ -39,7 +39,7 @@ public class RotationAcceleration : MonoBehaviour
 			dr += Random.Range(-0.07f, 0.07f);
 		}
 
-		cur = Vector2.SmoothDamp (cur, new Vector2(dr, -Input.acceleration.z), ref tmp, tm);
+		cur = Vector2.SmoothDamp (cur, new Vector2(dr, -Input.acceleration.z), ref velocity, tm);
 
 		vRotation += xr * cameraMovementSpeed;
 		transform.rotation = Quaternion.Euler(Mathf.Lerp(0, 90, Mathf.Abs(cur.y)) * Mathf.Sign(cur.y), vRotation, Mathf.Lerp(0, 90, Mathf.Abs(cur.x)) * Mathf.Sign(cur.x) * -1);

@@ -24,7 +24,7 @@ public class UIJoyPad : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, I
     private RectTransform rect;
     private Vector2 offset;
     private bool down;
-    private Vector2 tmp;
+    private Vector2 velocity;
     private Vector2 target;
 
     public void OnDrag(PointerEventData eventData)
@@ -102,7 +102,7 @@ public class UIJoyPad : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, I
         {
             if (smoothback && smoothGo)
             {
-                rect.anchoredPosition = Vector2.SmoothDamp(rect.anchoredPosition, target, ref tmp, smoothSpeed);
+                rect.anchoredPosition = Vector2.SmoothDamp(rect.anchoredPosition, target, ref velocity, smoothSpeed);
 
                 Vector2 v = new Vector2(rect.anchoredPosition.x / radius, rect.anchoredPosition.y / radius);
                 if (onMovie != null)
